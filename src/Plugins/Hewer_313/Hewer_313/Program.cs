@@ -63,17 +63,17 @@ namespace Hewer
         {
             lineIn = lineIn.ToLower();
 
-            IntPtr a;
+            IntPtr reply;
             if (Is64())
             {
-                a = command64(lineIn);
+                reply = command64(lineIn);
             }
             else
             {
-                a = command32(lineIn);
+                reply = command32(lineIn);
             }
 
-            return Marshal.PtrToStringAnsi(a);
+            return Marshal.PtrToStringAnsi(reply);
         }
 
 
